@@ -659,14 +659,13 @@ namespace AlleLio.Base
 		/// Checks if a configobject of the gicen type subtype was already added (avoid multiple instances of a plugin)
 		/// </summary>
 		/// <param name="type">The config type to check.</param>
-		/// <returns>true if the type is derived from the type of an already added config.</returns>
+		/// <returns>true if the type is the type of an already added config or derived from it.</returns>
 		private bool SubConfigsContain(System.Type type)
 		{
 			foreach(ConfigSetting setting in this.SubConfigs.Values)
 			{
-				// Only configs whose type is a strict base of the candidate count; the same type
-				// does not match.
-				if(setting != null && setting.Config != null && type.IsSubclassOf(setting.Config.GetType()))
+				// A config of the same type or of a base of the candidate counts.
+				if(setting != null && setting.Config != null && setting.Config.GetType().IsAssignableFrom(type))
 					return true;
 			}
 			return false;

@@ -226,13 +226,13 @@ namespace AlleLio.Controls
 		public void UpdateData()
 		{
 			foreach( object o in i_ConfigList )
-				( o as IConfig ).GetView().UpdateData();
+				( o as IViewable ).GetView().UpdateData();
 		}
 
 		public void UpdateView()
 		{
 			foreach( object o in i_ConfigList )
-				( o as IConfig ).GetView().UpdateView();
+				( o as IViewable ).GetView().UpdateView();
 		}
 
 		private void OptionsForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -310,7 +310,8 @@ namespace AlleLio.Base.Controls
 		#endregion
 
 		#region implement TypeFilter
-		private System.Type[] i_TypeFilter;
+		// Without a filter set by the caller every config is admitted.
+		private System.Type[] i_TypeFilter = new System.Type[] { typeof(IConfig) };
 
 		/// <summary>
 		/// Filter für die zulässigen Konfigurationstypen des enthaltenen ConfigStores
@@ -541,7 +542,7 @@ namespace AlleLio.Base.Controls
 				i_DataUpdateController.BeginUpdate();
 				switch (i_Mode)
 				{
-					case ConfigStoreViewMode.FileMode:
+					case ConfigStoreViewMode.DefaultMode:
 						// The file dialog starts in the folder of the running assembly.
 						FileInfo fi = new FileInfo(Assembly.GetExecutingAssembly().Location);
 						i_OpenLibraryDialog.InitialDirectory = fi.DirectoryName; 
