@@ -436,9 +436,13 @@ namespace AlleLio
 					value = "LocalApplicationData" + value;
 				}
 				
-				// This changes the in-memory AppSettings only; nothing here writes the exe config
-				// file.
-				ConfigurationManager.AppSettings["WorkingDirectory"] = value;
+				// ConfigurationManager.AppSettings is read-only, so the value is written to the
+				// program's own configuration file and the cached section is dropped.
+				Configuration exeConfig = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+				exeConfig.AppSettings.Settings.Remove("WorkingDirectory");
+				exeConfig.AppSettings.Settings.Add("WorkingDirectory", value);
+				exeConfig.Save(ConfigurationSaveMode.Modified);
+				ConfigurationManager.RefreshSection("appSettings");
 			}
 		}
 		

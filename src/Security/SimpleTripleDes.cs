@@ -8,8 +8,6 @@ namespace AlleLio.Security
 	public class SimpleTripleDes
 	{
 		// Static methods
-	    private static ICryptoTransform s_Decryptor; 
-	    private static ICryptoTransform s_Encryptor; 
 	    private static TripleDESCryptoServiceProvider s_TripleDes;
 
 		// Placeholder key material; replace with the deployment's own values.
@@ -19,13 +17,6 @@ namespace AlleLio.Security
 		static SimpleTripleDes()
 		{
 			s_TripleDes = new TripleDESCryptoServiceProvider();
-			
-			s_Decryptor = s_TripleDes.CreateDecryptor( 
-				s_Key, 
-				s_IV);
-			s_Encryptor = s_TripleDes.CreateEncryptor( 
-				s_Key, 
-				s_IV);   		
 		}
 
 		public static string Encode( string text)
@@ -38,7 +29,8 @@ namespace AlleLio.Security
 			byte[]  data = System.Text.Encoding.UTF8.GetBytes(text);
 			MemoryStream ms = new MemoryStream();
 
-			CryptoStream cryptoStream = new CryptoStream(ms,s_Encryptor,CryptoStreamMode.Write);
+			// A new transform for each call: Mono's does not return to the IV after a final block.
+			CryptoStream cryptoStream = new CryptoStream(ms,s_TripleDes.CreateEncryptor(s_Key, s_IV),CryptoStreamMode.Write);
 			cryptoStream.Write(data, 0, data.Length);                                                                                           
 			cryptoStream.Close();                                                                                        
 			ms.Close(); 
@@ -56,7 +48,7 @@ namespace AlleLio.Security
 			byte[] data = Convert.FromBase64String(text);
 			MemoryStream ms = new MemoryStream();
 
-			CryptoStream cryptoStream = new CryptoStream(ms,s_Decryptor,CryptoStreamMode.Write);
+			CryptoStream cryptoStream = new CryptoStream(ms,s_TripleDes.CreateDecryptor(s_Key, s_IV),CryptoStreamMode.Write);
 			cryptoStream.Write(data, 0, data.Length);                                                                                           
 			cryptoStream.Close();                                                                                        
 			ms.Close(); 
