@@ -37,7 +37,7 @@ SQL
 # SMTP and HTTP servers on loopback, stopped when the tests end
 smtp_port=${ALLELIO_TEST_SMTP_PORT:-2525}
 http_port=${ALLELIO_TEST_HTTP_PORT:-8765}
-/usr/bin/python3 tests/smtp_server.py "$smtp_port" "$out/mail" & smtp_pid=$!
+/usr/bin/python3 tests/smtp_server.py "$smtp_port" "$out/mail" >"$out/smtp.log" 2>&1 & smtp_pid=$!
 python3 -m http.server --bind 127.0.0.1 "$http_port" --directory "$out/http" >/dev/null 2>&1 & http_pid=$!
 trap 'kill $smtp_pid $http_pid 2>/dev/null || true' EXIT
 for port in "$smtp_port" "$http_port"; do
