@@ -134,7 +134,7 @@ namespace AlleLio.Base
 				return new byte[0];
 			}
 			int digits = octString.Length;
-			if (Convert.ToInt32(digits / 4) != Convert.ToInt32((digits + 1) / 4))
+			if (Convert.ToInt32(digits / 4) != Convert.ToInt32((digits + 3) / 4))
 			{
 				throw new Exception("octString not valid!");
 			}
@@ -310,7 +310,7 @@ namespace AlleLio.Base
 		{
 			if (data != null && toFind != null)
 			{
-				for (long j = offset; j < data.Length-toFind.Length; j++)
+				for (long j = offset; j <= data.Length-toFind.Length; j++)
 				{
 					long i = 0;
 					bool isNotEqual = true;
@@ -339,7 +339,7 @@ namespace AlleLio.Base
 		{
 			if (data != null && toFind != null)
 			{
-				for (long j = offset; j < data.Length-toFind.Length; j++)
+				for (long j = offset; j <= data.Length-toFind.Length; j++)
 				{
 					bool isNotEqual = true;
 					bool eofsearchtext = false;
@@ -390,10 +390,16 @@ namespace AlleLio.Base
 
 		/// <summary>
 		/// Stops at the first non-whitespace byte. If whitespace runs to the end, it returns
-		/// array.Length and sets endOfArray; pos must lie inside the array.
+		/// array.Length and sets endOfArray, as it does for pos at array.Length.
 		/// </summary>
 		private static long MoveToNonWhitespace(byte [] array, long pos, out bool endOfArray)
 		{			
+			// A match that reaches past the last byte has reached the end as well.
+			if (pos == array.Length)
+			{
+				endOfArray = true;
+				return pos;
+			}
 			while (IsWhiteSpace(array[pos]))
 			{
 				pos++;
@@ -413,6 +419,11 @@ namespace AlleLio.Base
 		/// </summary>
 		private static long MoveBackToNonWhitespace(byte [] array, long pos, out bool endOfArray)
 		{			
+			if (pos == -1)
+			{
+				endOfArray = true;
+				return pos;
+			}
 			while (IsWhiteSpace(array[pos]))
 			{
 				pos--;
@@ -446,7 +457,7 @@ namespace AlleLio.Base
 
 		public static long LastIndexOfIgnoreWhiteSpace(byte [] data, byte [] toFind, long backOffset)
 		{			
-			for (long j = backOffset; j > toFind.Length; j--)
+			for (long j = backOffset; j >= toFind.Length - 1; j--)
 			{
 				bool isNotEqual = true;
 				bool eofsearchtext = false;
@@ -464,7 +475,7 @@ namespace AlleLio.Base
 
 					if (data[n--] != toFind[i--])
 						isNotEqual = false;
-				} while ( isNotEqual && i > 0 );
+				} while ( isNotEqual && i >= 0 );
 					
 				if (isNotEqual)
 				{
@@ -481,7 +492,7 @@ namespace AlleLio.Base
 		/// </summary>
 		public static long LastIndexOf(byte [] data, byte [] toFind, long backOffset)
 		{
-			for (long j = backOffset; j > toFind.Length; j--)
+			for (long j = backOffset; j >= toFind.Length - 1; j--)
 			{
 				long i = 0;
 				bool isNotEqual = true;
