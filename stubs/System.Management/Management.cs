@@ -38,7 +38,7 @@ namespace System.Management
 			List<ManagementObject> l_Adapters = new List<ManagementObject>();
 			foreach (string l_Interface in Directory.GetDirectories("/sys/class/net"))
 			{
-				string l_Address = ReadFirstLine(Path.Combine(l_Interface, "address"));
+				string l_Address = ReadText(Path.Combine(l_Interface, "address"));
 				if (l_Address == null || l_Address.Replace("0", "").Replace(":", "") == "")
 					l_Address = null;
 				ManagementObject l_Adapter = new ManagementObject();
@@ -111,7 +111,7 @@ namespace System.Management
 			return l_Part;
 		}
 
-		private static string ReadFirstLine(string fileName)
+		private static string ReadText(string fileName)
 		{
 			try
 			{

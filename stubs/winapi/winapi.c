@@ -15,9 +15,9 @@ typedef struct
 {
 	uint8_t *data;
 	long size;
-	uint32_t resourceRva;	/* start of the resource directory */
 	uint32_t sections;	/* file offset of the section table */
 	uint16_t sectionCount;
+	long resources;		/* file offset of the resource directory, -1 where there is none */
 } Library;
 
 static uint32_t Read16(const Library *lib, long offset)
@@ -48,10 +48,7 @@ static long RvaToOffset(const Library *lib, uint32_t rva)
    the first entry where id is 0; 0 where there is none. */
 static uint32_t FindEntry(const Library *lib, uint32_t directory, uint32_t id)
 {
-	long start = RvaToOffset(lib, lib->resourceRva);
-	if (start < 0)
-		return 0;
-	long table = start + directory;
+	long table = lib->resources + directory;
 	uint32_t count = Read16(lib, table + 12) + Read16(lib, table + 14);
 	for (uint32_t i = 0; i < count; i++)
 	{
@@ -84,16 +81,17 @@ void *LoadLibrary(const char *path)
 	}
 	long optional = pe + 24;
 	long directories = optional + (Read16(lib, optional) == 0x20B ? 112 : 96);
-	lib->resourceRva = Read32(lib, directories + 2 * 8);
 	lib->sectionCount = Read16(lib, pe + 6);
 	lib->sections = optional + Read16(lib, pe + 20);
+	uint32_t resourceRva = Read32(lib, directories + 2 * 8);
+	lib->resources = resourceRva == 0 ? -1 : RvaToOffset(lib, resourceRva);
 	return lib;
 }
 
 int LoadString(void *instance, int id, char *buffer, int bufferLength)
 {
 	Library *lib = instance;
-	if (lib == NULL || lib->resourceRva == 0 || buffer == NULL || bufferLength <= 0 || id < 0)
+	if (lib == NULL || lib->resources < 0 || buffer == NULL || bufferLength <= 0 || id < 0)
 		return 0;
 
 	/* type RT_STRING, then the block id / 16 + 1, then its first language */
@@ -106,7 +104,7 @@ int LoadString(void *instance, int id, char *buffer, int bufferLength)
 	uint32_t entry = FindEntry(lib, blocks & 0x7FFFFFFFu, 0);
 	if (entry == 0 || (entry & 0x80000000u))
 		return 0;
-	long dataEntry = RvaToOffset(lib, lib->resourceRva) + entry;
+	long dataEntry = lib->resources + entry;
 	long text = RvaToOffset(lib, Read32(lib, dataEntry));
 	long end = text + Read32(lib, dataEntry + 4);
 	if (text < 0)
