@@ -6,8 +6,8 @@ using AlleLio.Controls;
 namespace AlleLioExample
 {
 	/// <summary>
-	/// An application's use of AlleLio: its settings screen over the main configuration file named
-	/// on the command line. Übernehmen saves the file.
+	/// An application's use of AlleLio: its settings screen over the application's settings, kept in
+	/// the main configuration file named on the command line. Übernehmen saves the file.
 	/// </summary>
 	static class Program
 	{
@@ -18,8 +18,8 @@ namespace AlleLioExample
 			// A missing file gives an empty configuration bound to that name.
 			AppManager.LoadMainConfig(args.Length > 0 ? args[0] : AppManager.MainConfigDefaultFilename);
 
-			OptionsForm l_Options = new OptionsForm(new string[] { "Anwendung", "Konfigurationsdatei" },
-				new IConfig[] { AppManager.Config, AppManager.MainConfig });
+			OptionsForm l_Options = new OptionsForm(new string[] { "Anwendung" },
+				new IConfig[] { AppManager.Config });
 			l_Options.ShowDialog();
 		}
 	}

@@ -104,6 +104,16 @@ namespace AlleLio.Tests
 			l_Store.AddNewSubConfigs(l_Library, null);
 			Assert.Equal(3, l_Store.SubConfigs.Count);
 
+			// A module comes in with the values of its SetDefaults, and they are saved.
+			l_Store.AddNewSubConfigs(typeof(RadarConfig).Assembly.Location, new Type[] { typeof(RadarConfig) });
+			Assert.Equal("Radar Feldberg", ((RadarConfig)l_Store.GetConfig("RadarConfig")).GetValue("Station"));
+			string l_File = NewFile("modules.config");
+			l_Store.Save(l_File);
+			XmlDocument l_Saved = new XmlDocument();
+			l_Saved.Load(l_File);
+			Assert.Equal("Radar Feldberg", l_Saved.DocumentElement["RadarConfig"]["Station"].InnerText);
+			Assert.Equal("Radar Feldberg", ((RadarConfig)new ConfigStore(l_File).GetConfig("RadarConfig")).GetValue("Station"));
+
 			string l_NoAssembly = NewFile("readme.txt");
 			File.WriteAllText(l_NoAssembly, "text");
 			Assert.Throws<ArgumentException>(() => l_Store.AddNewSubConfigs(l_NoAssembly, new Type[] { typeof(IConfig) }));
@@ -185,6 +195,35 @@ namespace AlleLio.Tests
 			l_Config.SetValue("Size", "2");
 			l_Config.Restore();
 			Assert.Equal("1", l_Config.GetValue("Size"));
+		}
+	}
+
+	/// <summary>
+	/// A module of an application's library, whose defaults set a value.
+	/// </summary>
+	public class RadarConfig : SimpleConfig
+	{
+		public RadarConfig(XmlNode configNode) : base(configNode)
+		{
+		}
+
+		public override void SetDefaults()
+		{
+			base.SetDefaults();
+			SetValue("Station", "Radar Feldberg");
+		}
+
+		public override Type ConfigSectionHandlerType
+		{
+			get { return typeof(RadarConfigSectionHandler); }
+		}
+	}
+
+	public class RadarConfigSectionHandler : System.Configuration.IConfigurationSectionHandler
+	{
+		public object Create(object parent, object configContext, XmlNode section)
+		{
+			return new RadarConfig(section);
 		}
 	}
 }

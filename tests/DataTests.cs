@@ -89,10 +89,13 @@ namespace AlleLio.Tests
 			l_Adapter.SelectCommand = new SqlCommand("SELECT id, name FROM allelio_rows WHERE id >= @from");
 			l_Adapter.SelectCommand.Parameters.AddWithValue("@from", 1);
 			l_Adapter.InsertCommand = new SqlCommand("INSERT INTO allelio_rows (id, name) VALUES (@id, @name)");
-			l_Adapter.InsertCommand.Parameters.AddWithValue("@id", 7);
-			l_Adapter.InsertCommand.Parameters.AddWithValue("@name", "sieben");
+			l_Adapter.InsertCommand.Parameters.AddWithValue("@id", 7).SourceColumn = "id";
+			l_Adapter.InsertCommand.Parameters.AddWithValue("@name", "sieben").SourceColumn = "name";
 			l_Adapter.UpdateCommand = new SqlCommand("UPDATE allelio_rows SET name=@name WHERE id=@id");
+			l_Adapter.UpdateCommand.Parameters.Add("@name", SqlDbType.VarChar, 40, "name");
+			l_Adapter.UpdateCommand.Parameters.Add("@id", SqlDbType.Int, 4, "id").SourceVersion = DataRowVersion.Original;
 			l_Adapter.DeleteCommand = new SqlCommand("DELETE FROM allelio_rows WHERE id=@id");
+			l_Adapter.DeleteCommand.Parameters.Add("@id", SqlDbType.Int, 4, "id").SourceVersion = DataRowVersion.Original;
 
 			OdbcCommand l_Insert = DbCommand.ConvertToOdbc(l_Adapter.InsertCommand);
 			Assert.Equal("INSERT INTO allelio_rows (id, name) VALUES (?, ?)", l_Insert.CommandText);
@@ -116,6 +119,18 @@ namespace AlleLio.Tests
 			DataRow l_Row = Assert.Single(l_Rows.Tables[0].Rows.Cast<DataRow>());
 			Assert.Equal(7, Convert.ToInt32(l_Row["id"]));
 			Assert.Equal("sieben", l_Row["name"]);
+
+			// The converted commands bind the rows' values: insert, then update and delete.
+			l_Rows.Tables[0].Rows.Add(8, "acht");
+			l_Rows.Tables[0].Rows.Add(9, "neun");
+			l_Odbc.Update(l_Rows);
+			l_Row["name"] = "Sieben";
+			l_Rows.Tables[0].Rows[2].Delete();
+			l_Odbc.Update(l_Rows);
+			DataSet l_Read = new DataSet();
+			l_Odbc.Fill(l_Read);
+			Assert.Equal(new[] { "7 Sieben", "8 acht" },
+				l_Read.Tables[0].Rows.Cast<DataRow>().Select(r => r["id"] + " " + r["name"]).OrderBy(t => t));
 
 			ConnectionInfo l_Sql = new ConnectionInfo("Server=db;Database=x;", ConnectionType.SqlNative);
 			Assert.Same(l_Adapter, DbDataAdapter.Create(l_Adapter, l_Sql));

@@ -121,6 +121,8 @@ namespace AlleLio.Tests
 
 			Raise(l_List, "OnColumnClick", new ColumnClickEventArgs(0));
 			Assert.Equal(new string[] { "!ERROR! Lost", "Application", "Step", "Step2", "Step3" }, Texts(l_List));
+			Raise(l_List, "OnColumnClick", new ColumnClickEventArgs(0));
+			Assert.Equal(new string[] { "Step3", "Step2", "Step", "Application", "!ERROR! Lost" }, Texts(l_List));
 
 			Button l_Remove = Find<Button>(l_View, "i_RemoveModuleButton");
 			l_View.SelectSection("Step2");
@@ -204,17 +206,24 @@ namespace AlleLio.Tests
 			l_View.SetRegistryMode(@"HKEY_CURRENT_USER\Software\AlleLioTests\Modules");
 			l_Host = Show(l_View);
 			DataGridView l_Grid = null;
+			int l_SelectedOnTwoMatches = -1;
 			AnswerDialog(delegate(Form dialog)
 			{
+				// A filter text that matches two rows selects neither, one that matches one row
+				// selects it, and OK adds its modules.
 				l_Grid = Find<DataGridView>(dialog, "dataGridView1");
-				Find<TextBox>(dialog, "txtGoto").Text = "Bibliothek";
+				TextBox l_Goto = Find<TextBox>(dialog, "txtGoto");
 				l_Grid.ClearSelection();
-				foreach (DataGridViewRow l_Row in l_Grid.Rows)
-					l_Row.Selected = (string)l_Row.Cells[0].Value == "AlleLio";
+				l_Goto.Text = "e";
+				l_SelectedOnTwoMatches = l_Grid.SelectedRows.Count;
+				l_Goto.Text = "Bibliothek";
 				Find<Button>(dialog, "i_OkayButton").PerformClick();
+				if (dialog.DialogResult == DialogResult.None)
+					dialog.Close();
 			});
 			Find<Button>(l_View, "i_AddModuleButton").PerformClick();
 
+			Assert.Equal(0, l_SelectedOnTwoMatches);
 			Assert.Equal(2, l_Grid.Rows.Count);
 			DataGridViewRow l_Listed = l_Grid.Rows[0].Cells[0].Value as string == "AlleLio" ? l_Grid.Rows[0] : l_Grid.Rows[1];
 			DataGridViewRow l_Broken = l_Listed == l_Grid.Rows[0] ? l_Grid.Rows[1] : l_Grid.Rows[0];
@@ -240,7 +249,18 @@ namespace AlleLio.Tests
 			AppManager.MainConfig.RemoveSubConfig("XiApplication");
 			AppManagerConfig l_Config = AppManager.Config;
 			AppManagerConfigView l_View = (AppManagerConfigView)l_Config.GetView();
-			Form l_Host = Show(l_View);
+			// The options dialog as the example opens it shows every field of the logger settings
+			// inside the visible area of its group box.
+			Form l_Host = new OptionsForm(new string[] { "Anwendung" }, new IConfig[] { l_Config });
+			l_Host.Show();
+			Application.DoEvents();
+			GroupBox l_Protocol = Find<GroupBox>(l_View, "i_ProtocolGroupBox");
+			Rectangle l_Visible = l_Protocol.RectangleToScreen(l_Protocol.ClientRectangle);
+			for (Control l_Parent = l_Protocol.Parent; l_Parent != null; l_Parent = l_Parent.Parent)
+				l_Visible.Intersect(l_Parent.RectangleToScreen(l_Parent.ClientRectangle));
+			foreach (Control l_Box in Find<EventLoggerConfigView>(l_View, "i_EventLoggerConfigView").Controls)
+				foreach (Control l_Field in l_Box.Controls)
+					Assert.True(l_Visible.Contains(l_Field.RectangleToScreen(l_Field.ClientRectangle)), l_Field.Name);
 			RadioButton l_UseDatabase = Find<RadioButton>(l_View, "i_UseDbRadioButton");
 			RadioButton l_UseFolder = Find<RadioButton>(l_View, "i_UseWorkingDirectoryRadioButton");
 			DbConfigView l_Database = Find<DbConfigView>(l_View, "i_DbConfigView");

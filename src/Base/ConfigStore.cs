@@ -484,8 +484,8 @@ namespace AlleLio.Base
 				cfgSetting.SectionHandlerType = sectionHandlerType;
 				//configuration is set to null, will be initialized in CreateConfig.
 				cfgSetting.Config = null;
-				// place the new section in the xml data.
-				this.ConfigurationData.AddSection(configSection, sectionHandlerType);
+				// declare the new section in the xml data; CreateConfig adds its element with the defaults.
+				this.ConfigurationData.AddSectionDeclaration(configSection, sectionHandlerType);
 
 				// The indexer returns null for a missing key, so the entry is only added when it
 				// is new.

@@ -154,7 +154,8 @@ namespace AlleLio.Controls
             // 
             // i_EventLoggerConfigView
             // 
-            this.i_EventLoggerConfigView.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.i_EventLoggerConfigView.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+                        | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
             this.i_EventLoggerConfigView.BackColor = System.Drawing.SystemColors.ControlLightLight;
             this.i_EventLoggerConfigView.Location = new System.Drawing.Point(6, 19);
@@ -165,7 +166,8 @@ namespace AlleLio.Controls
             // 
             // i_ProtocolGroupBox
             // 
-            this.i_ProtocolGroupBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.i_ProtocolGroupBox.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+                        | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
             this.i_ProtocolGroupBox.Controls.Add(this.i_EventLoggerConfigView);
             this.i_ProtocolGroupBox.Location = new System.Drawing.Point(8, 140);

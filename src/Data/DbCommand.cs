@@ -25,10 +25,13 @@ namespace AlleLio.Data
 
 			for( int i = 0; i < command.Parameters.Count; i++ )
 			{
-				target.Parameters.Add( AlleLio.Data.Parameter.Create( target , 
+				IDbDataParameter parameter = AlleLio.Data.Parameter.Create( target , 
 					command.Parameters[i].ParameterName ,
 					command.Parameters[i].Value ,
-					command.Parameters[i].DbType ) );
+					command.Parameters[i].DbType );
+				parameter.SourceColumn = command.Parameters[i].SourceColumn;
+				parameter.SourceVersion = command.Parameters[i].SourceVersion;
+				target.Parameters.Add( parameter );
 			}
 
 			return target;
@@ -50,10 +53,13 @@ namespace AlleLio.Data
 
 			for( int i = 0; i < command.Parameters.Count; i++ )
 			{
-				target.Parameters.Add( AlleLio.Data.Parameter.Create( target , 
+				IDbDataParameter parameter = AlleLio.Data.Parameter.Create( target , 
 					command.Parameters[i].ParameterName ,
 					command.Parameters[i].Value ,
-					command.Parameters[i].DbType ) );
+					command.Parameters[i].DbType );
+				parameter.SourceColumn = command.Parameters[i].SourceColumn;
+				parameter.SourceVersion = command.Parameters[i].SourceVersion;
+				target.Parameters.Add( parameter );
 			}
 
 			return target;

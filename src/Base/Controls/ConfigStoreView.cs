@@ -126,7 +126,7 @@ namespace AlleLio.Base.Controls
 			this.i_RemoveModuleButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.i_RemoveModuleButton.Location = new System.Drawing.Point(376, 4);
 			this.i_RemoveModuleButton.Name = "i_RemoveModuleButton";
-			this.i_RemoveModuleButton.Size = new System.Drawing.Size(75, 20);
+			this.i_RemoveModuleButton.Size = new System.Drawing.Size(75, 23);
 			this.i_RemoveModuleButton.TabIndex = 3;
 			this.i_RemoveModuleButton.Text = "Entfernen";
 			this.i_RemoveModuleButton.Click += new System.EventHandler(this.i_RemoveModuleButton_Click);
@@ -137,7 +137,7 @@ namespace AlleLio.Base.Controls
 			this.i_AddModuleButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.i_AddModuleButton.Location = new System.Drawing.Point(300, 4);
 			this.i_AddModuleButton.Name = "i_AddModuleButton";
-			this.i_AddModuleButton.Size = new System.Drawing.Size(75, 20);
+			this.i_AddModuleButton.Size = new System.Drawing.Size(75, 23);
 			this.i_AddModuleButton.TabIndex = 2;
 			this.i_AddModuleButton.Text = "Hinzufügen";
 			this.i_AddModuleButton.Click += new System.EventHandler(this.i_AddModuleButton_Click);
@@ -723,7 +723,7 @@ namespace AlleLio.Base.Controls
 			// Sort.
 			i_ModulListView.Sorting = current_order;
 			i_ModulListView.ListViewItemSorter = 
-				new ConfigStoreView.ListViewItemComparer(e.Column);
+				new ConfigStoreView.ListViewItemComparer(e.Column, current_order);
 			current_colidx = e.Column;
 
 		}
@@ -737,20 +737,23 @@ namespace AlleLio.Base.Controls
 		private class ListViewItemComparer : IComparer 
 		{
 			private int col;
+			private SortOrder order;
 			public ListViewItemComparer() 
 			{
 				col = 0;
 			}
-			public ListViewItemComparer(int column) 
+			public ListViewItemComparer(int column, SortOrder order) 
 			{
 				col = column;
+				this.order = order;
 			}
 			public int Compare(object x, object y) 
 			{
 				// String.Compare compares the cell text case- and culture-sensitively. Numbers
-				// sort as text, so "10" comes before "9".
-				return String.Compare(((ListViewItem)x).SubItems[col].Text, 
+				// sort as text, so "10" comes before "9". Descending reverses the result.
+				int result = String.Compare(((ListViewItem)x).SubItems[col].Text, 
 					((ListViewItem)y).SubItems[col].Text);
+				return order == SortOrder.Descending ? -result : result;
 			}
 		}
 	}

@@ -248,6 +248,10 @@ namespace AlleLio.Base.Controls
 					{
 						row.Selected = false;
 					}
+					else
+					{
+						num++;
+					}
 				}
 				if (num == 1)
 				{
