@@ -459,9 +459,9 @@ namespace AlleLio
 			get
 			{
 				FileInfo fi_executableFile = new FileInfo(Application.ExecutablePath);
-				// Processes are matched by product name, so this counts every process of that
-				// name, including this one.
-				Process[] allProcesses = Process.GetProcessesByName(Application.ProductName);
+				// Processes are matched by the executable's name without extension, so this counts
+				// every process of that name, including this one.
+				Process[] allProcesses = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(fi_executableFile.Name));
 				
 				if (allProcesses == null)
 					return 0;
@@ -473,11 +473,12 @@ namespace AlleLio
 		}
 		
 		/// <summary>
-		/// Liefert das <see cref="System.Windows.Forms.Application">Application</see>-Objekt.
+		/// Liefert das <see cref="System.Windows.Forms.Application">Application</see>-Objekt; die Klasse
+		/// hat nur statische Member und keine Instanz, daher null.
 		/// </summary>
 		public static System.Windows.Forms.Application Application
 		{
-			get { return Application; }
+			get { return null; }
 		}
 
 		/// <summary>
@@ -565,6 +566,8 @@ namespace AlleLio
 					{ }
 				}
 			 
+				queryCollection.Dispose();
+				query.Dispose();
         return System.Environment.MachineName + macs;
 			}
 		}

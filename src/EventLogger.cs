@@ -484,11 +484,20 @@ namespace AlleLio
 					// The stored password is encrypted and decoded only here, when a user name is
 					// set.
 					System.Net.NetworkCredential networkCredential = new System.Net.NetworkCredential(Config.UserName, SimpleTripleDes.Decode(Config.Password));
-					smtp.Credentials = networkCredential;
+					// Turned off first: setting it afterwards would drop the credentials just assigned.
 					smtp.UseDefaultCredentials = false;
+					smtp.Credentials = networkCredential;
 				}
 
-				smtp.Send(mailMessage);
+				try
+				{
+					smtp.Send(mailMessage);
+				}
+				finally
+				{
+					smtp.Dispose();
+					mailMessage.Dispose();
+				}
 			}
 		}
 #endregion

@@ -48,7 +48,7 @@ namespace AlleLio
 
 		public AlleLio.Base.IView GetView()
 		{
-			if (i_View == null || i_View.Disposing)
+			if (i_View == null || i_View.IsDisposed)
 			{
 				
 				i_View = new AlleLio.Controls.EventLoggerConfigView();

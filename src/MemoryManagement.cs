@@ -10,7 +10,7 @@ namespace AlleLio
 			SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 		internal static extern int SetProcessWorkingSetSize(
 			IntPtr process,
-			int minimumWorkingSetSize, int maximumWorkingSetSize);
+			IntPtr minimumWorkingSetSize, IntPtr maximumWorkingSetSize);
 
 		public static void FlushMemory()
 		{
@@ -20,7 +20,7 @@ namespace AlleLio
 			if (Environment.OSVersion.Platform == PlatformID.Win32NT)
 			{
 				SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle,
-					-1, -1);
+					(IntPtr)(-1), (IntPtr)(-1));
 			}
 		}
 	}

@@ -13,10 +13,15 @@ namespace AlleLio
 
 			Dictionary<string, int> resourceInfo = new Dictionary<string, int>();
 
-			foreach (ManagementObject resource in searcher.Get())
+			ManagementObjectCollection resources = searcher.Get();
+			foreach (ManagementObject resource in resources)
 			{
 				Object loadPercentage = resource["LoadPercentage"];
 				string name = (resource["Name"] as string);
+				resource.Dispose();
+				// A processor that reports no load (as on some virtual machines) is left out.
+				if (loadPercentage == null)
+					continue;
 
 				int count = 1;
 				
@@ -33,6 +38,8 @@ namespace AlleLio
 					resourceInfo.Add(name, int.Parse(loadPercentage.ToString()));
 				}
 			}
+			resources.Dispose();
+			searcher.Dispose();
 
 			return resourceInfo;
 		}

@@ -66,7 +66,8 @@ namespace AlleLio
 				for (int i = 0; i < viewList.Count; i++)
 				{
 					ViewNameAttribute[] viewNames = (viewList[i] as Type).GetCustomAttributes(typeof(ViewNameAttribute), false) as ViewNameAttribute[];
-					viewInfos[i] = new ViewInfo((viewList[i] as Type), viewNames[0].ViewName);
+					// A view without a ViewName attribute gets an empty name.
+					viewInfos[i] = new ViewInfo((viewList[i] as Type), viewNames.Length > 0 ? viewNames[0].ViewName : string.Empty);
 				}
 
 				return viewInfos;
@@ -106,6 +107,7 @@ namespace AlleLio
 			if (assembly == null) return;
 
 			AddAssembliesViews(assembly);
+			if (!includeReferencedAssemblies) return;
 
 			AssemblyName[] assemblies = assembly.GetReferencedAssemblies();
 			if (doNotInclude != null)
@@ -189,8 +191,11 @@ namespace AlleLio
 						}
 						else
 						{
+							// An assembly reached a second time (referenced by two others) adds no
+							// second entry for its views.
 							ArrayList tempList = s_Views[typeFullName] as ArrayList;
-							tempList.Add(viewTypes[i]);
+							if (!tempList.Contains(viewTypes[i]))
+								tempList.Add(viewTypes[i]);
 							s_Views[typeFullName] = tempList;
 						}
 					}

@@ -151,10 +151,9 @@ namespace AlleLio.Tests
 			Assert.StartsWith(Environment.MachineName + " ", AppManager.QualifiedMachineName);
 			Assert.DoesNotContain("00:00:00:00:00:00", AppManager.QualifiedMachineName);
 
-			// A process of the product's name: a copy of sleep under that name. The test host has
-			// no entry assembly, so Mono names the product after the calling assembly, the library.
-			string l_Product = typeof(AppManager).Assembly.GetCustomAttribute<AssemblyProductAttribute>().Product;
-			string l_Program = Path.Combine(NewFolder(), l_Product);
+			// A process of the executable's name: a copy of sleep under that name.
+			string l_Executable = Path.GetFileNameWithoutExtension(System.Windows.Forms.Application.ExecutablePath);
+			string l_Program = Path.Combine(NewFolder(), l_Executable);
 			File.Copy("/bin/sleep", l_Program);
 			Process.Start("chmod", "+x \"" + l_Program + "\"").WaitForExit();
 			int l_Before = AppManager.Instances;
@@ -171,6 +170,7 @@ namespace AlleLio.Tests
 				}
 			}
 
+			Assert.Null(AppManager.Application);
 			Assert.False(AppManager.IsAlleLio(null));
 			Assert.False(AppManager.IsAlleLio(typeof(AppManager).Assembly));
 			Assert.False(AppManager.IsAlleLio(typeof(object).Assembly));

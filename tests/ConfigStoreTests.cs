@@ -32,6 +32,11 @@ namespace AlleLio.Tests
 			Assert.Equal("Defaults", l_Store.GetSectionName(l_Added));
 			Assert.Equal(string.Empty, l_Store.GetSectionName(new SimpleConfig()));
 			Assert.Null(l_Store.GetConfig("Missing"));
+			// A handler that cannot be created leaves the section as it was, or leaves none.
+			Assert.ThrowsAny<Exception>(() => l_Store.AddNewSubConfig("Paint", "No.Such.Handler, Nowhere"));
+			Assert.Same(l_Paint, l_Store.GetConfig("Paint"));
+			Assert.ThrowsAny<Exception>(() => l_Store.AddNewSubConfig("Nothing", "No.Such.Handler, Nowhere"));
+			Assert.False(l_Store.SubConfigs.ContainsKey("Nothing"));
 
 			string l_File = NewFile("store.config");
 			l_Store.Save(l_File);
@@ -63,9 +68,10 @@ namespace AlleLio.Tests
 		[Fact]
 		public void UnloadableSectionIsKeptAndWrittenBack()
 		{
+			// An attribute on the root element does not stop loading or saving.
 			string l_File = NewFile("other.config");
 			File.WriteAllText(l_File,
-				"<configuration><configSections>" +
+				"<configuration version=\"1\"><configSections>" +
 				"<section name=\"Lost\" type=\"No.Such.Handler, NoSuchAssembly\" />" +
 				"</configSections><Lost><Keep>me</Keep></Lost></configuration>");
 
@@ -104,6 +110,12 @@ namespace AlleLio.Tests
 			l_Store.AddNewSubConfigs(l_Library, null);
 			Assert.Equal(3, l_Store.SubConfigs.Count);
 
+			// A filter of the declared config type itself admits it.
+			ConfigStore l_Typed = new ConfigStore();
+			l_Typed.AddNewSubConfigs(l_Library, new Type[] { typeof(ConfigStore) });
+			Assert.Single(l_Typed.SubConfigs);
+			Assert.IsType<ConfigStore>(l_Typed.GetConfig("ConfigStore"));
+
 			// A module comes in with the values of its SetDefaults, and they are saved.
 			l_Store.AddNewSubConfigs(typeof(RadarConfig).Assembly.Location, new Type[] { typeof(RadarConfig) });
 			Assert.Equal("Radar Feldberg", ((RadarConfig)l_Store.GetConfig("RadarConfig")).GetValue("Station"));
@@ -133,6 +145,8 @@ namespace AlleLio.Tests
 			Assert.Equal(XmlNodeType.CDATA, l_Data["Tag"].LastChild.NodeType);
 			Assert.Equal("x]]>y", l_Data.GetValue("Ends"));
 			Assert.Equal("base64", l_Data["Ends"].GetAttribute("encoding"));
+			l_Data.SetValue("Ends", "plain");
+			Assert.Equal("plain", l_Data.GetValue("Ends"));
 			Assert.Equal("deep", l_Data["Outer"]["Inner"].InnerText);
 			Assert.Null(l_Data.GetValue("Missing"));
 			Assert.Throws<ArgumentNullException>(() => l_Data.SetValue("", "x"));

@@ -66,9 +66,12 @@ namespace AlleLio.Tests
 		{
 			const string l_Text = "SELECT * FROM t WHERE a=@a AND b IN (@b,@c);";
 			Assert.Equal("SELECT * FROM t WHERE a=? AND b IN (?,?);", CommandText.ConvertToOleDb(l_Text));
+			Assert.Equal("SELECT a FROM t WHERE a=?\nAND b=?\tORDER BY a", CommandText.ConvertToOleDb("SELECT a FROM t WHERE a=@a\nAND b=@b\tORDER BY a"));
 			IDbCommand l_Odbc = new OdbcCommand();
 			CommandText.Set(l_Odbc, "UPDATE t SET a=@a WHERE id=@id");
 			Assert.Equal("UPDATE t SET a=? WHERE id=?", l_Odbc.CommandText);
+			CommandText.Set(l_Odbc, "UPDATE t SET a=@a\r\nWHERE id=@id");
+			Assert.Equal("UPDATE t SET a=?\r\nWHERE id=?", l_Odbc.CommandText);
 			IDbCommand l_Sql = new SqlCommand();
 			CommandText.Set(l_Sql, l_Text);
 			Assert.Equal(l_Text, l_Sql.CommandText);

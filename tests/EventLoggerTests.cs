@@ -210,6 +210,11 @@ namespace AlleLio.Tests
 			Assert.Equal("ssl!mail.example.com:465", l_Stored.RelayServer);
 			Assert.Equal("geheim", SimpleTripleDes.Decode(l_Stored.Password));
 
+			// A view closed and disposed is replaced by a new one.
+			System.Windows.Forms.Control l_View = (System.Windows.Forms.Control)l_Config.GetView();
+			l_View.Dispose();
+			Assert.False(((System.Windows.Forms.Control)l_Config.GetView()).IsDisposed);
+
 			EventLoggerConfig l_Current = new EventLoggerConfig();
 			l_Current.FromAddress = "current@example.com";
 			AppManager.Config.EventLoggerConfig = l_Current;

@@ -205,18 +205,22 @@ namespace AlleLio.Tests
 			l_View.TypeFilter = new Type[] { typeof(IViewable) };
 			l_View.SetRegistryMode(@"HKEY_CURRENT_USER\Software\AlleLioTests\Modules");
 			l_Host = Show(l_View);
-			DataGridView l_Grid = null;
+			// The rows as the dialog showed them: the five values, then the first two back colours.
+			System.Collections.Generic.List<object[]> l_Rows = new System.Collections.Generic.List<object[]>();
 			int l_SelectedOnTwoMatches = -1;
 			AnswerDialog(delegate(Form dialog)
 			{
 				// A filter text that matches two rows selects neither, one that matches one row
 				// selects it, and OK adds its modules.
-				l_Grid = Find<DataGridView>(dialog, "dataGridView1");
+				DataGridView l_Grid = Find<DataGridView>(dialog, "dataGridView1");
 				TextBox l_Goto = Find<TextBox>(dialog, "txtGoto");
 				l_Grid.ClearSelection();
 				l_Goto.Text = "e";
 				l_SelectedOnTwoMatches = l_Grid.SelectedRows.Count;
 				l_Goto.Text = "Bibliothek";
+				foreach (DataGridViewRow l_Row in l_Grid.Rows)
+					l_Rows.Add(new object[] { l_Row.Cells[0].Value, l_Row.Cells[1].Value, l_Row.Cells[2].Value, l_Row.Cells[3].Value,
+						l_Row.Cells[4].Value, l_Row.Cells[0].Style.BackColor, l_Row.Cells[1].Style.BackColor });
 				Find<Button>(dialog, "i_OkayButton").PerformClick();
 				if (dialog.DialogResult == DialogResult.None)
 					dialog.Close();
@@ -224,17 +228,17 @@ namespace AlleLio.Tests
 			Find<Button>(l_View, "i_AddModuleButton").PerformClick();
 
 			Assert.Equal(0, l_SelectedOnTwoMatches);
-			Assert.Equal(2, l_Grid.Rows.Count);
-			DataGridViewRow l_Listed = l_Grid.Rows[0].Cells[0].Value as string == "AlleLio" ? l_Grid.Rows[0] : l_Grid.Rows[1];
-			DataGridViewRow l_Broken = l_Listed == l_Grid.Rows[0] ? l_Grid.Rows[1] : l_Grid.Rows[0];
-			Assert.Equal("Konfigurationen der Bibliothek", l_Listed.Cells[1].Value);
-			Assert.Equal(typeof(ConfigStore).Assembly.FullName, l_Listed.Cells[2].Value);
-			Assert.Equal(typeof(ConfigStore).Assembly.GetName().Version.ToString(), l_Listed.Cells[3].Value);
-			Assert.Equal("OK", l_Listed.Cells[4].Value);
-			Assert.Contains("No.Such.Library", (string)l_Broken.Cells[4].Value);
-			Assert.Equal(Color.LightYellow, l_Listed.Cells[1].Style.BackColor);
-			Assert.NotEqual(Color.LightYellow, l_Listed.Cells[0].Style.BackColor);
-			Assert.NotEqual(Color.LightYellow, l_Broken.Cells[1].Style.BackColor);
+			Assert.Equal(2, l_Rows.Count);
+			object[] l_Listed = l_Rows[0][0] as string == "AlleLio" ? l_Rows[0] : l_Rows[1];
+			object[] l_Broken = l_Listed == l_Rows[0] ? l_Rows[1] : l_Rows[0];
+			Assert.Equal("Konfigurationen der Bibliothek", l_Listed[1]);
+			Assert.Equal(typeof(ConfigStore).Assembly.FullName, l_Listed[2]);
+			Assert.Equal(typeof(ConfigStore).Assembly.GetName().Version.ToString(), l_Listed[3]);
+			Assert.Equal("OK", l_Listed[4]);
+			Assert.Contains("No.Such.Library", (string)l_Broken[4]);
+			Assert.Equal(Color.LightYellow, l_Listed[6]);
+			Assert.NotEqual(Color.LightYellow, l_Listed[5]);
+			Assert.NotEqual(Color.LightYellow, l_Broken[6]);
 
 			Assert.Equal(2, l_FromRegistry.SubConfigs.Count);
 			Assert.IsType<AppManagerConfig>(l_FromRegistry.GetConfig("AppManagerConfig"));
@@ -280,6 +284,15 @@ namespace AlleLio.Tests
 			Assert.Equal(l_Odbc, l_Config.ConnectionString);
 			Assert.Equal(ConnectionType.Odbc, l_Config.ConnectionType);
 
+			// A config with a working folder shown after the database one keeps its folder.
+			AppManagerConfig l_Other = new AppManagerConfig();
+			l_Other.WorkingDirectory = "/srv/other";
+			l_View.Init(l_Other);
+			Assert.True(l_UseFolder.Checked);
+			Assert.Equal("/srv/other", l_Other.WorkingDirectory);
+			Assert.Equal("/srv/other", l_Folder.Text);
+			l_View.Init(l_Config);
+
 			bool l_Shown = false;
 			AnswerDialog(delegate(Form message) { l_Shown = true; message.Close(); });
 			l_ConnectionString.Text = "Driver={No Such Driver};";
@@ -288,6 +301,13 @@ namespace AlleLio.Tests
 			Assert.Equal(l_Odbc, l_Config.ConnectionString);
 			Raise(l_ConnectionString, "OnKeyDown", new KeyEventArgs(Keys.Escape));
 			Assert.Equal(l_Odbc, l_ConnectionString.Text);
+
+			// A connection that cannot even be created leaves no wait cursor behind.
+			Find<RadioButton>(l_Database, "i_OracleRadioButton").Checked = true;
+			AnswerDialog(delegate(Form message) { message.Close(); });
+			Raise(l_ConnectionString, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+			Assert.NotEqual(Cursors.WaitCursor, l_Database.Cursor);
+			Find<RadioButton>(l_Database, "i_OdbcRadioButton").Checked = true;
 
 			Find<TextBox>(l_View, "i_PasswordTextBox").Text = "geheim";
 			Find<TextBox>(l_View, "i_FromTextBox").Text = "app@example.com";
@@ -374,6 +394,7 @@ namespace AlleLio.Tests
 			ViewInfo l_Info = Assert.Single(ViewFactory.GetViewInfos("urn:allelio-tests#Note"));
 			Assert.Equal(typeof(NoteView), l_Info.ViewType);
 			Assert.Equal("Notizansicht", l_Info.Name);
+			Assert.Equal(string.Empty, Assert.Single(ViewFactory.GetViewInfos("urn:allelio-tests#Plain")).Name);
 			Assert.Null(ViewFactory.GetViewInfos("urn:nothing#Else"));
 
 			XmlView l_View = new XmlView();
@@ -474,6 +495,14 @@ namespace AlleLio.Tests
 		public void UpdateView()
 		{
 		}
+	}
+
+	/// <summary>
+	/// A view for the XML type urn:allelio-tests#Plain, without a view name.
+	/// </summary>
+	[XmlType("Plain", Namespace = "urn:allelio-tests")]
+	public class PlainView : NoteView
+	{
 	}
 
 	/// <summary>

@@ -122,6 +122,8 @@ namespace AlleLio.Tests
 			HtmlFragment l_Leaf = new HtmlFragment("a < b");
 			Assert.Equal("a < b", l_Leaf.Content);
 			Assert.Equal(-1, l_Leaf.IndexOf("a < b", false));
+			l_Leaf.Insert(0, "<b>");
+			Assert.Equal("<b>a < b", l_Leaf.Content);
 			Assert.Equal(string.Empty, new HtmlFragment(null).Content);
 		}
 
@@ -157,6 +159,8 @@ namespace AlleLio.Tests
 			Assert.Equal("tief", UniversalAccessor.GetValue(l_Part, "Inner.Inner.Name"));
 			UniversalAccessor.SetValue(l_Part, "Parts.Name", "erstes");
 			Assert.Equal("erstes", Assert.Single(l_Part.Parts).Name);
+			UniversalAccessor.SetValue(l_Part, "Parts.Form", "Square");
+			Assert.Equal(Shape.Square, Assert.Single(l_Part.Parts).Form);
 			Assert.Equal("erstes", UniversalAccessor.GetValue(l_Part, "Parts[0].Name"));
 			UniversalAccessor.SetValue(l_Part, "Form", "Square");
 			Assert.Equal(Shape.Square, UniversalAccessor.GetValue(l_Part, "Form"));
@@ -166,12 +170,24 @@ namespace AlleLio.Tests
 			Assert.Equal(0m, l_Part.Price);
 			UniversalAccessor.SetValue(l_Part, "Weight", 3);
 			Assert.Equal(3m, l_Part.Weight);
+			System.Globalization.CultureInfo l_Culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				UniversalAccessor.SetValue(l_Part, "Weight", "2.5");
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = l_Culture;
+			}
+			Assert.Equal(2.5m, l_Part.Weight);
 			UniversalAccessor.SetValue(l_Part, "Variant:Special.Name", "besonders");
 			Assert.IsType<SpecialPart>(l_Part.Variant);
 			Assert.Equal("besonders", l_Part.Variant.Name);
 
 			Assert.Contains("not found", Assert.ThrowsAny<Exception>(() => UniversalAccessor.GetValue(l_Part, "Missing")).Message);
 			Assert.Contains("not found", Assert.ThrowsAny<Exception>(() => UniversalAccessor.SetValue(l_Part, "Missing.Name", "x")).Message);
+			Assert.Contains("not found", Assert.ThrowsAny<Exception>(() => UniversalAccessor.SetValue(l_Part, "Missing", "x")).Message);
 			Assert.Contains("not readable", Assert.ThrowsAny<Exception>(() => UniversalAccessor.GetValue(l_Part, "Secret")).Message);
 			Assert.Contains("is null", Assert.ThrowsAny<Exception>(() => UniversalAccessor.GetValue(new Part(), "Inner.Name")).Message);
 			Assert.Throws<ArgumentNullException>(() => UniversalAccessor.SetValue(null, "Name", "x"));
@@ -250,10 +266,11 @@ namespace AlleLio.Tests
 			l_File.SetConfigValue("Mode", "slow");
 			string l_Outer = l_File.GetOuterXml();
 			Assert.Contains("<Content>AP8=</Content>", l_Outer);
-			Assert.Contains("<Configuration Key=\"Mode\">fast</Configuration>", l_Outer);
+			Assert.Contains("<Configuration Key=\"Mode\">slow</Configuration>", l_Outer);
+			Assert.DoesNotContain("fast", l_Outer);
 			IO.File l_Copy = IO.File.Create(l_Outer);
 			Assert.Equal(new byte[] { 0, 255 }, l_Copy.Content);
-			Assert.Equal("fast", l_Copy.GetConfigValue("Mode"));
+			Assert.Equal("slow", l_Copy.GetConfigValue("Mode"));
 			Assert.True(l_Copy.GetConfigBoolValue("Active"));
 			XmlDocument l_Document = new XmlDocument();
 			l_Document.LoadXml(l_Outer);

@@ -411,13 +411,14 @@ namespace AlleLio.Base
 				{
 					Directory.CreateDirectory(fileInfo.DirectoryName);
 				}
-				// Any existing file is deleted first, so the file is gone if the save that follows
-				// fails.
+				// The document is written to a temporary file first, so the existing file is
+				// replaced only once the save has succeeded.
+				newDoc.Save (fileName + ".tmp");
 				if(fileInfo.Exists)
 				{
 					fileInfo.Delete();
 				}
-				newDoc.Save (fileName);
+				System.IO.File.Move(fileName + ".tmp", fileName);
 			}
 			catch(Exception e)
 			{
@@ -470,6 +471,10 @@ namespace AlleLio.Base
 		/// <returns>The created configuration.</returns>
 		public IConfig AddNewSubConfig(string configSection, string sectionHandlerType)
 		{
+			// An existing section is restored if the new config cannot be created.
+			ConfigSetting oldSetting = this.i_SubConfigs[configSection] as ConfigSetting;
+			IConfig oldConfig = oldSetting == null ? null : oldSetting.Config;
+			string oldHandlerType = oldSetting == null ? null : oldSetting.SectionHandlerType;
 			try
 			{
 				ConfigSetting cfgSetting;
@@ -500,6 +505,13 @@ namespace AlleLio.Base
 			}
 			catch
 			{
+				if(oldConfig != null)
+				{
+					oldSetting.Config = oldConfig;
+					oldSetting.SectionHandlerType = oldHandlerType;
+				}
+				else
+					this.i_SubConfigs.Remove(configSection);
 				// The original exception is not kept as the inner exception here.
 				throw new System.Exception("Failed to add a config using the Type " + sectionHandlerType);
 			}
@@ -612,7 +624,7 @@ namespace AlleLio.Base
 		/// <param name="type">Type to check, pass null to get the result false</param>
 		/// <param name="typeFilter">Filters to test against, pass null to get the result false</param>
 		/// <returns><pre>true</pre> if the type implements one of the given filter interfaces
-		/// or one of the filter-types is derived from the type (given is not null),
+		/// or is one of the filter-types or derived from one (given is not null),
 		/// otherwise false</returns>
 		private bool InTypeFilter(System.Type type, Type[] typeFilter)
 		{
@@ -629,9 +641,9 @@ namespace AlleLio.Base
 					{
 						if(cfgType.IsInterface && type.GetInterface(cfgType.Name) != null)
 							return true;
-						// True when the filter type derives from the candidate type, not the
-						// reverse.
-						if(cfgType.IsSubclassOf(type))
+						// True when the candidate type is the filter type or derives from it, as
+						// for the object-based filter.
+						if(cfgType.IsAssignableFrom(type))
 							return true;
 					}
 				}

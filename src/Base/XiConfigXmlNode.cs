@@ -22,9 +22,10 @@ namespace AlleLio.Base
 		{
 			this.InnerXml = node.InnerXml;
 
+			// Copies of the attributes, made in this node's document, so the source keeps its own.
 			foreach (XmlAttribute attrib in node.Attributes)
 			{
-				this.Attributes.Append(attrib);
+				this.Attributes.Append((XmlAttribute)OwnerDocument.ImportNode(attrib, true));
 			}
 
 			if (replace && node.ParentNode != null)
@@ -79,7 +80,7 @@ namespace AlleLio.Base
 
 			foreach (XmlAttribute attrib in this.Attributes)
 			{
-				node.Attributes.Append(attrib);
+				node.Attributes.Append((XmlAttribute)node.OwnerDocument.ImportNode(attrib, true));
 			}
 		}
 
@@ -288,6 +289,10 @@ namespace AlleLio.Base
 					node = nodeElement;
 				}
 			}
+
+			// A base64 marker of an earlier value would make GetValue decode the new one.
+			if (nodeElement is XmlElement)
+				((XmlElement)nodeElement).RemoveAttribute("encoding");
 
 			// inhalt einfügen.
 			if (nodeValue.IndexOf(">") == -1) // xml reserved zeichen >

@@ -86,7 +86,7 @@ namespace AlleLio.Base
 				// makes the indexer throw, and the catch below keeps white as well.
 				if (this.i_RowColors.Length > colorIndex)
 				{
-					rowColor = new SolidBrush(this.i_RowColors[colorIndex]);
+					((SolidBrush)rowColor).Color = this.i_RowColors[colorIndex];
 				}
 			}
 			catch(Exception ex)
@@ -95,7 +95,8 @@ namespace AlleLio.Base
 			}
 			
 			// The computed brush replaces any back brush, and the text is always drawn in black.
-			this.Paint (graphics, bounds, binding, rowNum, rowColor, new SolidBrush(Color.Black), alignToRight);
+			this.Paint (graphics, bounds, binding, rowNum, rowColor, Brushes.Black, alignToRight);
+			rowColor.Dispose();
 		}
 
 		/// <summary>
@@ -133,7 +134,7 @@ namespace AlleLio.Base
 				string text = value.ToString();
 				if (this.i_RowColors.Length > colorIndex)
 				{
-					rowColor = new SolidBrush(this.i_RowColors[colorIndex]);
+					((SolidBrush)rowColor).Color = this.i_RowColors[colorIndex];
 				}
 			}
 			catch(Exception ex)
@@ -143,7 +144,8 @@ namespace AlleLio.Base
 			
 			// The backBrush and foreBrush arguments are ignored, and the row brush and a black
 			// fore brush go to the base painter.
-			base.Paint (g, bounds, binding, rowNum, rowColor, new SolidBrush(Color.Black), alignToRight);
+			base.Paint (g, bounds, binding, rowNum, rowColor, Brushes.Black, alignToRight);
+			rowColor.Dispose();
 		}
 	}
 }

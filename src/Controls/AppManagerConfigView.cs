@@ -293,16 +293,16 @@ namespace AlleLio.Controls
         
         /// <summary>
         /// Raised for both checking and unchecking, and switches which editor is enabled.
-        /// Notification is suppressed while UpdateView runs.
+        /// Writing back and notification are suppressed while UpdateView runs.
         /// </summary>
         private void i_UseWorkingDirectoryRadioButton_CheckedChanged(object sender, System.EventArgs e)
         {
             this.i_WorkingFolderTextBox.Enabled = this.i_UseWorkingDirectoryRadioButton.Checked;
             i_DbConfigView.Enabled = !this.i_UseWorkingDirectoryRadioButton.Checked;
 
-            UpdateData();
             if (!i_UpdateController.Updating)
             {
+                UpdateData();
                 SetChanged();
             }
         }

@@ -73,7 +73,7 @@ namespace AlleLio.Controls
 					// The client area is set to the control's own size before it is added, so the
 					// form fits the control.
 					ClientSize = new Size( i_MainControl.Width, i_MainControl.Height );
-					this.Dock = DockStyle.Fill;
+					i_MainControl.Dock = DockStyle.Fill;
 					this.Controls.Add( i_MainControl );
 				}
 			}

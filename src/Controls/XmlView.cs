@@ -87,16 +87,21 @@ namespace AlleLio.Controls
 		#region Implementation of IView
 		public void UpdateData()
 		{
-			// This requires a view built by UpdateView from non-null data. Before that,
-			// i_DefaultView is unassigned.
-			i_DefaultView.UpdateData();
+			// Only a view built by UpdateView from non-null data writes back.
+			if (i_DefaultView != null)
+				i_DefaultView.UpdateData();
 		}
 
 		public void UpdateView()
 		{
 			// Clearing first means null data leaves an empty control instead of a stale view. The
-			// removed controls are not disposed.
+			// removed controls are disposed.
+			Control[] oldControls = new Control[this.Controls.Count];
+			this.Controls.CopyTo(oldControls, 0);
 			this.Controls.Clear();
+			foreach (Control oldControl in oldControls)
+				oldControl.Dispose();
+			i_DefaultView = null;
 			
 			if( i_Data == null )
 				return;

@@ -58,11 +58,11 @@ namespace AlleLio.Data
 				// end with "?", then searches again from the start. Every pass removes one "@", so
 				// the loop ends. Example: "WHERE a=@x AND b=@y)" becomes "WHERE a=? AND b=?)". The
 				// names are lost, so parameters must be added in the order they appear in the
-				// text.
+				// text. A line break or a tab ends a name as a space does.
 				start = analyse.IndexOf( "@" );
 				if( 0 <= start )
 				{
-					int end = analyse.IndexOfAny( new char[] {' ', ',', ')',';' }, start );
+					int end = analyse.IndexOfAny( new char[] {' ', '\r', '\n', '\t', ',', ')',';' }, start );
 					if( -1 == end )
 					{
 						end = analyse.Length;
@@ -91,7 +91,7 @@ namespace AlleLio.Data
 				start = analyse.IndexOf( "@" );
 				if( 0 <= start )
 				{
-					int end = analyse.IndexOfAny( new char[] {' ', ',', ')', ';' }, start );
+					int end = analyse.IndexOfAny( new char[] {' ', '\r', '\n', '\t', ',', ')', ';' }, start );
 					if( -1 == end )
 					{
 						end = analyse.Length;

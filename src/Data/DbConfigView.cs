@@ -272,11 +272,6 @@ namespace AlleLio.Data
 					break;
 				}
 			}
-			// The previous cursor is kept so the finally block can restore it whether the open
-			// succeeds or fails.
-			Cursor last = this.Cursor;
-			this.Cursor = Cursors.WaitCursor;
-
 			// SqlNative is the fallback when no other button is checked, matching the getter
 			// below.
 			ConnectionType type = ConnectionType.SqlNative;
@@ -293,9 +288,14 @@ namespace AlleLio.Data
 				type = ConnectionType.Oracle;
 			}
 
-			// Created outside the try, so an exception from Create escapes to the caller's catch
-			// and the cursor stays as the wait cursor.
+			// Created outside the try, so an exception from Create escapes to the caller's catch;
+			// the wait cursor is set only after it.
 			connection = Connection.Create(connectionString, type);
+
+			// The previous cursor is kept so the finally block can restore it whether the open
+			// succeeds or fails.
+			Cursor last = this.Cursor;
+			this.Cursor = Cursors.WaitCursor;
 			try
 			{
 				connection.Open();

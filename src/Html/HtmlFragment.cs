@@ -88,6 +88,12 @@ namespace AlleLio.Html
 		/// <param name="htmlText">Text of the HTML.</param>
 		public void Insert(int pos, string htmlText)
 		{
+			// A leaf becomes the only child first, so that Content is built from the children.
+			if (i_Content != null)
+			{
+				i_ChildFragments.Add(new HtmlFragment(i_Content));
+				i_Content = null;
+			}
 			i_ChildFragments.Insert(pos, new HtmlFragment(htmlText));
 		}
 

@@ -110,11 +110,13 @@ namespace AlleLio.IO
 			{
 				return null;
 			}
-			WebClient Client = new WebClient();
-			// Passing true bypasses the proxy for local addresses. The proxy is authenticated with
-			// the current user's credentials.
-			Client.Proxy = new WebProxy(proxy, true, null, CredentialCache.DefaultCredentials);
-			return Client.DownloadData(url);
+			using (WebClient Client = new WebClient())
+			{
+				// Passing true bypasses the proxy for local addresses. The proxy is authenticated with
+				// the current user's credentials.
+				Client.Proxy = new WebProxy(proxy, true, null, CredentialCache.DefaultCredentials);
+				return Client.DownloadData(url);
+			}
 		}
 		
 		/// <summary>
@@ -367,6 +369,19 @@ namespace AlleLio.IO
 		/// <param name="value">The value.</param>
 		public void SetConfigValue(string key, string value)
 		{
+			// An existing entry for the key takes the new value.
+			if (this.Configuration != null)
+			{
+				foreach (Configuration existing in this.Configuration)
+				{
+					if (String.Compare(key, existing.Key) == 0)
+					{
+						existing.Value = value;
+						return;
+					}
+				}
+			}
+
 			List<Configuration> configs;
 			if (this.Configuration == null)
 			{
@@ -379,8 +394,6 @@ namespace AlleLio.IO
 			Configuration config = new Configuration();
 			config.Key = key;
 			config.Value = value;
-			// Appends a new entry even if the key already exists. GetConfigValue returns the
-			// earliest entry for a key.
 			configs.Add(config);
 			this.Configuration = configs.ToArray();
 		}
@@ -431,10 +444,12 @@ namespace AlleLio.IO
 			/// </summary>
 			public void Download()
 			{
-				System.Net.WebClient MyWebClient = new System.Net.WebClient();
-				// i_Data stays null until this returns, so GetDownloadedData gives null for a
-				// download that has not finished.
-				i_Data = MyWebClient.DownloadData(new Uri(i_Uri));
+				using (System.Net.WebClient MyWebClient = new System.Net.WebClient())
+				{
+					// i_Data stays null until this returns, so GetDownloadedData gives null for a
+					// download that has not finished.
+					i_Data = MyWebClient.DownloadData(new Uri(i_Uri));
+				}
 			}
 
 			/// <summary>

@@ -10,6 +10,13 @@ namespace AlleLio.Reflection
    
 		protected ElementNotFoundException(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
+			this.i_ElementName = info.GetString("ElementName");
+		}
+
+		public override void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			base.GetObjectData(info, context);
+			info.AddValue("ElementName", this.i_ElementName);
 		}
 
 		public ElementNotFoundException(string elementName) : base("The element " + elementName + " is not available.") 

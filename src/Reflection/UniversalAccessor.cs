@@ -148,6 +148,11 @@ namespace AlleLio.Reflection
 							}
 						}
 					}
+					else if (fi != null && fi.FieldType.IsArray)
+					{
+						// An array created by an earlier call: its first element, as when created.
+						objIter = (objIter as Array).GetValue(0);
+					}
 				
 					tempObj = objIter;
 				}
@@ -190,7 +195,7 @@ namespace AlleLio.Reflection
 					}
 					else if (pi.PropertyType == typeof(decimal))
 					{
-						decimal decVal = Convert.ToDecimal(objectValue);
+						decimal decVal = Convert.ToDecimal(objectValue, System.Globalization.CultureInfo.CreateSpecificCulture("en").NumberFormat);
 						pi.SetValue(tempObj, decVal, null);
 					}
 					else
@@ -202,6 +207,10 @@ namespace AlleLio.Reflection
 				{
 					throw new Exception(propNames[propNames.GetLength(0) - 1] + " in " + objectElementName + " is not writable");
 				}
+			}
+			else
+			{
+				throw new Exception(propNames[propNames.GetLength(0) - 1] + " in " + objectElementName + " not found");
 			}
 		}
 
@@ -267,7 +276,7 @@ namespace AlleLio.Reflection
 							{
 								throw new ApplicationException(objNameIndex[0] + " in " + objectElementName + " not found");
 							}
-							if (objIter.GetType().GetArrayRank() == 1)
+							if (objIter is Array && objIter.GetType().GetArrayRank() == 1)
 							{
 								objIter = (objIter as Array).GetValue(index);
 							}

@@ -11,7 +11,7 @@ namespace System.Management
 	/// <summary>
 	/// Runs a WMI query; knows "win32_networkadapter" and "CIM_Processor".
 	/// </summary>
-	public class ManagementObjectSearcher
+	public class ManagementObjectSearcher : System.ComponentModel.Component
 	{
 		private string i_Query;
 
@@ -127,7 +127,7 @@ namespace System.Management
 	/// <summary>
 	/// The objects a query found.
 	/// </summary>
-	public class ManagementObjectCollection
+	public class ManagementObjectCollection : IDisposable
 	{
 		private List<ManagementObject> i_Objects;
 
@@ -139,6 +139,10 @@ namespace System.Management
 		public ManagementObjectEnumerator GetEnumerator()
 		{
 			return new ManagementObjectEnumerator(i_Objects.GetEnumerator());
+		}
+
+		public void Dispose()
+		{
 		}
 
 		public class ManagementObjectEnumerator : IDisposable
@@ -169,7 +173,7 @@ namespace System.Management
 	/// <summary>
 	/// A WMI object: its properties by name.
 	/// </summary>
-	public class ManagementBaseObject
+	public class ManagementBaseObject : System.ComponentModel.Component
 	{
 		internal Dictionary<string, object> Properties = new Dictionary<string, object>();
 

@@ -575,6 +575,7 @@ namespace AlleLio.Base.Controls
 							// Neuanzeige
 							UpdateView();
 						}
+						dlg.Dispose();
 						break;
 				}
 			}
@@ -729,10 +730,10 @@ namespace AlleLio.Base.Controls
 		}
 
 		/// <summary>
-		/// These fields are static, so all instances share them.
+		/// Each view keeps its own sort state.
 		/// </summary>
-		private static SortOrder current_order = SortOrder.None;
-		private static int current_colidx = -1;
+		private SortOrder current_order = SortOrder.None;
+		private int current_colidx = -1;
 
 		private class ListViewItemComparer : IComparer 
 		{

@@ -157,12 +157,14 @@ namespace AlleLio.Base.Controls
 				RegistryKey registryKey = key.OpenSubKey(text);
 				if (registryKey.ValueCount < 3)
 				{
+					registryKey.Close();
 					continue;
 				}
 				RegisteredModuleItem registeredModuleItem = new RegisteredModuleItem();
 				registeredModuleItem.AssemblyName = registryKey.GetValue("AssemblyName", null) as string;
 				if (registeredModuleItem.AssemblyName == null)
 				{
+					registryKey.Close();
 					continue;
 				}
 				try
@@ -194,6 +196,7 @@ namespace AlleLio.Base.Controls
 				}
 				finally
 				{
+					registryKey.Close();
 					registeredModuleItemBindingSource.Add(registeredModuleItem);
 				}
 			}
