@@ -16,21 +16,21 @@ namespace AlleLio.Base.Controls
 	{
 		public class RegisteredModuleItem
 		{
-			private string l_Name;
-			private string l_Description;
-			private string l_AssemblyName;
-			private string l_Version;
-			private string l_Status;
+			private string i_Name;
+			private string i_Description;
+			private string i_AssemblyName;
+			private string i_Version;
+			private string i_Status;
 
 			public string Name
 			{
 				get
 				{
-					return l_Name;
+					return i_Name;
 				}
 				set
 				{
-					l_Name = value;
+					i_Name = value;
 				}
 			}
 
@@ -38,11 +38,11 @@ namespace AlleLio.Base.Controls
 			{
 				get
 				{
-					return l_Description;
+					return i_Description;
 				}
 				set
 				{
-					l_Description = value;
+					i_Description = value;
 				}
 			}
 
@@ -50,11 +50,11 @@ namespace AlleLio.Base.Controls
 			{
 				get
 				{
-					return l_AssemblyName;
+					return i_AssemblyName;
 				}
 				set
 				{
-					l_AssemblyName = value;
+					i_AssemblyName = value;
 				}
 			}
 
@@ -62,11 +62,11 @@ namespace AlleLio.Base.Controls
 			{
 				get
 				{
-					return l_Version;
+					return i_Version;
 				}
 				set
 				{
-					l_Version = value;
+					i_Version = value;
 				}
 			}
 
@@ -74,11 +74,11 @@ namespace AlleLio.Base.Controls
 			{
 				get
 				{
-					return l_Status;
+					return i_Status;
 				}
 				set
 				{
-					l_Status = value;
+					i_Status = value;
 				}
 			}
 		}
@@ -152,9 +152,9 @@ namespace AlleLio.Base.Controls
 			}
 			registeredModuleItemBindingSource.Clear();
 			string[] subKeyNames = key.GetSubKeyNames();
-			foreach (string text in subKeyNames)
+			foreach (string subKeyName in subKeyNames)
 			{
-				RegistryKey registryKey = key.OpenSubKey(text);
+				RegistryKey registryKey = key.OpenSubKey(subKeyName);
 				if (registryKey.ValueCount < 3)
 				{
 					registryKey.Close();
@@ -230,35 +230,34 @@ namespace AlleLio.Base.Controls
 			{
 				// Cells without a match are reset to column 0's own default back colour.
 				Color backColor = dataGridView1.Columns[0].DefaultCellStyle.BackColor;
-				Color lightYellow = Color.LightYellow;
-				int num = 0;
-				DataGridViewRow dataGridViewRow = null;
+				int matchingRows = 0;
+				DataGridViewRow lastMatchingRow = null;
 				foreach (DataGridViewRow row in dataGridView1.Rows)
 				{
 					foreach (DataGridViewCell cell in row.Cells)
 					{
 						if (!string.IsNullOrEmpty(txtGoto.Text) && (cell.Value as string ?? string.Empty).Contains(txtGoto.Text))
 						{
-							dataGridViewRow = row;
-							cell.Style.BackColor = lightYellow;
+							lastMatchingRow = row;
+							cell.Style.BackColor = Color.LightYellow;
 						}
 						else
 						{
 							cell.Style.BackColor = backColor;
 						}
 					}
-					if (dataGridViewRow != row)
+					if (lastMatchingRow != row)
 					{
 						row.Selected = false;
 					}
 					else
 					{
-						num++;
+						matchingRows++;
 					}
 				}
-				if (num == 1)
+				if (matchingRows == 1)
 				{
-					dataGridViewRow.Selected = true;
+					lastMatchingRow.Selected = true;
 				}
 			}
 			catch
