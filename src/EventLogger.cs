@@ -440,8 +440,7 @@ namespace AlleLio
 			// With UseInternalMail set, nothing is sent here.
 			if(!Config.UseInternalMail)
 			{
-				System.Net.Mail.MailMessage mailMessage = null;
-				mailMessage = new MailMessage(Config.FromAddress, toAddress);
+				MailMessage mailMessage = new MailMessage(Config.FromAddress, toAddress);
 				mailMessage.Subject = messageType + " on " + Environment.MachineName;
 				mailMessage.Body = message;
 				mailMessage.BodyEncoding = System.Text.Encoding.UTF8;

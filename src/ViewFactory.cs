@@ -160,9 +160,8 @@ namespace AlleLio
 				FileInfo fi = new FileInfo(Assembly.GetEntryAssembly().Location);
 				ViewFactory.AddAssembliesViews(Assembly.LoadFile(fi.DirectoryName + "\\" + dllName));
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				string test = ex.Message;
 			}
 		}
 

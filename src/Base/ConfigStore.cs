@@ -583,11 +583,10 @@ namespace AlleLio.Base
 							}
 						}
 					}
-					catch(System.Exception e)
+					catch(System.Exception)
 					{
 						// A failure on one handler is ignored, so the remaining types are still
 						// scanned.
-						string msg = e.Message;
 					}
 				}
 			}

@@ -55,8 +55,7 @@ namespace AlleLio.Base
 			mainNode.AppendChild(elementNode);
 			// This constructor call does not replace, so the result is a copy in its own document.
 			// Later changes do not reach xmlDocument.
-			XiConfigXmlNode result = new XiConfigXmlNode(elementNode);
-			return result;
+			return new XiConfigXmlNode(elementNode);
 		}
 
 		static XmlNode CreateNodeFromString(string configNodeOuterXml)
@@ -412,8 +411,7 @@ namespace AlleLio.Base
 			if (node.Attributes["encoding"] != null && node.Attributes["encoding"].Value.CompareTo("base64") == 0)
 			{
 				byte[] bytes = Convert.FromBase64String(node.InnerText);
-				string s = Encoding.UTF8.GetString(bytes);
-				return s;
+				return Encoding.UTF8.GetString(bytes);
 			}
 			return node.InnerText;
 		}
@@ -436,8 +434,7 @@ namespace AlleLio.Base
 					else if (subnode.Attributes["encoding"] != null && subnode.Attributes["encoding"].Value.CompareTo("base64") == 0)
 					{
 						byte[] bytes = Convert.FromBase64String(subnode.InnerText);
-						string s = Encoding.UTF8.GetString(bytes);
-						al.Add(s);
+						al.Add(Encoding.UTF8.GetString(bytes));
 					}
 					else
 					{

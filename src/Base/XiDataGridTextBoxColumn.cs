@@ -89,9 +89,8 @@ namespace AlleLio.Base
 					((SolidBrush)rowColor).Color = this.i_RowColors[colorIndex];
 				}
 			}
-			catch(Exception ex)
+			catch(Exception)
 			{
-				string msg = ex.Message;
 			}
 			
 			// The computed brush replaces any back brush, and the text is always drawn in black.
@@ -122,7 +121,6 @@ namespace AlleLio.Base
 		{
 			int colorIndex = 0;
 			Brush rowColor = new SolidBrush(Color.White);
-			string nullText = this.NullText;
 			
 			try
 			{
@@ -137,9 +135,8 @@ namespace AlleLio.Base
 					((SolidBrush)rowColor).Color = this.i_RowColors[colorIndex];
 				}
 			}
-			catch(Exception ex)
+			catch(Exception)
 			{
-				string msg = ex.Message;
 			}
 			
 			// The backBrush and foreBrush arguments are ignored, and the row brush and a black

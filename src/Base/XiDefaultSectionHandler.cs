@@ -12,9 +12,9 @@ namespace AlleLio.Base
 		public object Create (object parent, object configContext, XmlNode section)
 		{
 			// A null section gives default values through Load.
-			XiDefaultConfig tmp = new XiDefaultConfig();
-			tmp.Load(section);
-			return tmp;
+			XiDefaultConfig config = new XiDefaultConfig();
+			config.Load(section);
+			return config;
 		}
 		/// <summary>
 		/// Returns <see cref="AlleLio.Base.XiDefaultConfig"/> as the type this sectionhandler creates

@@ -92,11 +92,11 @@ namespace AlleLio.Controls
 				{
 				}
 				Controls.Remove((Control)control);
-				foreach (Control tmpcontrol in Controls)
+				foreach (Control l_Control in Controls)
 				{
-					if (tmpcontrol.Top > l_Top)
+					if (l_Control.Top > l_Top)
 					{
-						tmpcontrol.Top -= l_Height + 1;
+						l_Control.Top -= l_Height + 1;
 					}
 				}
 			}

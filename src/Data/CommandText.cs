@@ -28,13 +28,11 @@ namespace AlleLio.Data
 
 			if( command is OleDbCommand )
 			{
-				string commandText = ConvertToOleDb( commandString );
-				command.CommandText = commandText;
+				command.CommandText = ConvertToOleDb( commandString );
 			}
 			else if( command is OdbcCommand )
 			{
-				string commandText = ConvertToOdbc( commandString );
-				command.CommandText = commandText;
+				command.CommandText = ConvertToOdbc( commandString );
 			}
 			else
 			{

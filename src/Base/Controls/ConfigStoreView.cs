@@ -711,9 +711,6 @@ namespace AlleLio.Base.Controls
 
 		private void i_ModulListView_ColumnClick(object sender, ColumnClickEventArgs e) 
 		{
-			// Get the new sorting column.
-			ColumnHeader new_sorting_column = i_ModulListView.Columns[e.Column];
- 
 			// Figure out the new sorting order.
 			if (e.Column == current_colidx && current_order == SortOrder.Ascending) {
 				current_order = SortOrder.Descending;
@@ -799,8 +796,7 @@ namespace AlleLio.Base.Controls
 				}
 			}
 			
-			string[] retVal = new string[]{section, desc, lib};
-			return retVal; 
+			return new string[]{section, desc, lib};
 		}
 		#endregion
 
