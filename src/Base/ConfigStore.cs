@@ -190,7 +190,7 @@ namespace AlleLio.Base
 		{
 			// Compares references: only a store whose node is the document element of its own
 			// document counts as the root.
-			if((object)this.ConfigurationData.OwnerDocument.DocumentElement == (object)this.ConfigurationData)
+			if(this.ConfigurationData.OwnerDocument.DocumentElement == this.ConfigurationData)
 				return true;
 
 			return false;

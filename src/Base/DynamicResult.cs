@@ -93,7 +93,7 @@ namespace AlleLio.Base
 
 				// AsyncState, CompletedSynchronously and AsyncWaitHandle all delegate to the
 				// wrapped result once Initialize has supplied one.
-				return ((this.i_Result == null) ? null : this.i_Result.AsyncState);
+				return this.i_Result.AsyncState;
 			}
 		}
 
@@ -110,7 +110,7 @@ namespace AlleLio.Base
 				if (this.i_Result == null)
 					return false;
 
-				return ((this.i_Result == null) ? false : this.i_Result.CompletedSynchronously);
+				return this.i_Result.CompletedSynchronously;
 			}
 		}
 
@@ -127,7 +127,7 @@ namespace AlleLio.Base
 				if (this.i_Result == null)
 					return null;
 
-				return ((this.i_Result == null) ? null : this.i_Result.AsyncWaitHandle);
+				return this.i_Result.AsyncWaitHandle;
 			}
 		}
 

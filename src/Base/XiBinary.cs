@@ -68,7 +68,7 @@ namespace AlleLio.Base
 			int digits = hexString.Length;
 			// Rejects odd lengths: for 5 digits, 5/2 is 2 but 6/2 is 3. Any non-hex pair throws
 			// FormatException.
-			if (Convert.ToInt32(digits / 2) != Convert.ToInt32((digits + 1) / 2))
+			if (digits / 2 != (digits + 1) / 2)
 			{
 				throw new Exception("hexString not valid!");
 			}
@@ -134,7 +134,7 @@ namespace AlleLio.Base
 				return new byte[0];
 			}
 			int digits = octString.Length;
-			if (Convert.ToInt32(digits / 4) != Convert.ToInt32((digits + 3) / 4))
+			if (digits / 4 != (digits + 3) / 4)
 			{
 				throw new Exception("octString not valid!");
 			}

@@ -69,7 +69,7 @@ namespace AlleLio.Base
 		{
 			// Without this check, RemoveAll would empty this node before its own content could be
 			// copied back into it.
-			if ((object)this == (object)node)
+			if (this == node)
 			{
 				return;
 			}
