@@ -428,11 +428,11 @@ namespace AlleLio.Data
 		#endregion
 
 
+        UpdateController i_UpdateController = new UpdateController();
         /// <summary>
         /// Holds the last connection that opened successfully; null until the first successful
         /// test, and Escape restores its string.
         /// </summary>
-        UpdateController i_UpdateController = new UpdateController();
         ConnectionInfo i_TestedConnection;
 	}
 }

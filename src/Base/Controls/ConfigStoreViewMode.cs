@@ -6,9 +6,12 @@ namespace AlleLio.Base.Controls
 	public enum ConfigStoreViewMode
 	{
 		/// <summary>
-		/// The display modes in which a config store control can be shown.
+		/// Modules are added from a library chosen in a file dialog.
 		/// </summary>
 		DefaultMode,
+		/// <summary>
+		/// Modules are chosen from those registered under a registry key.
+		/// </summary>
 		RegistryMode
 	}
 }
