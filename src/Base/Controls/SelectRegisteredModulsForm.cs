@@ -207,7 +207,7 @@ namespace AlleLio.Base.Controls
 		/// </summary>
 		private void dataGridView1_DoubleClick(object sender, EventArgs e)
 		{
-			base.DialogResult = DialogResult.OK;
+			this.DialogResult = DialogResult.OK;
 			Close();
 		}
 
@@ -301,7 +301,7 @@ namespace AlleLio.Base.Controls
 			this.panel1.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)this.dataGridView1).BeginInit();
 			((System.ComponentModel.ISupportInitialize)this.registeredModuleItemBindingSource).BeginInit();
-			base.SuspendLayout();
+			this.SuspendLayout();
 			this.panel1.Controls.Add(this.txtGoto);
 			this.panel1.Controls.Add(this.label1);
 			this.panel1.Controls.Add(this.i_OkayButton);
@@ -389,21 +389,21 @@ namespace AlleLio.Base.Controls
 			this.txtGoto.TabIndex = 4;
 			this.toolTip1.SetToolTip(this.txtGoto, "Eintrag, der Volltext in obiger Liste gesucht werden soll.");
 			this.txtGoto.TextChanged += new System.EventHandler(txtGoto_TextChanged);
-			base.AcceptButton = this.i_OkayButton;
-			base.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
-			base.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			base.CancelButton = this.i_AbortButton;
-			base.ClientSize = new System.Drawing.Size(956, 467);
-			base.Controls.Add(this.dataGridView1);
-			base.Controls.Add(this.panel1);
-			base.Icon = (System.Drawing.Icon)componentResourceManager.GetObject("$this.Icon");
-			base.Name = "SelectRegisteredModulsForm";
+			this.AcceptButton = this.i_OkayButton;
+			this.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.CancelButton = this.i_AbortButton;
+			this.ClientSize = new System.Drawing.Size(956, 467);
+			this.Controls.Add(this.dataGridView1);
+			this.Controls.Add(this.panel1);
+			this.Icon = (System.Drawing.Icon)componentResourceManager.GetObject("$this.Icon");
+			this.Name = "SelectRegisteredModulsForm";
 			this.Text = "Modul wählen";
 			this.panel1.ResumeLayout(false);
 			this.panel1.PerformLayout();
 			((System.ComponentModel.ISupportInitialize)this.dataGridView1).EndInit();
 			((System.ComponentModel.ISupportInitialize)this.registeredModuleItemBindingSource).EndInit();
-			base.ResumeLayout(false);
+			this.ResumeLayout(false);
 		}
 	}
 }
