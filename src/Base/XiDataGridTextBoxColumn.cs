@@ -73,7 +73,7 @@ namespace AlleLio.Base
 			// White is the fallback background whenever the color column cannot be read or its
 			// index is past the end of the array.
 			int colorIndex = 0;
-			Brush rowColor = new SolidBrush(Color.White);
+			SolidBrush rowColor = new SolidBrush(Color.White);
 
 			try
 			{
@@ -86,7 +86,7 @@ namespace AlleLio.Base
 				// makes the indexer throw, and the catch below keeps white as well.
 				if (this.i_RowColors.Length > colorIndex)
 				{
-					((SolidBrush)rowColor).Color = this.i_RowColors[colorIndex];
+					rowColor.Color = this.i_RowColors[colorIndex];
 				}
 			}
 			catch(Exception)
@@ -120,7 +120,7 @@ namespace AlleLio.Base
 			bool alignToRight)
 		{
 			int colorIndex = 0;
-			Brush rowColor = new SolidBrush(Color.White);
+			SolidBrush rowColor = new SolidBrush(Color.White);
 			
 			try
 			{
@@ -132,7 +132,7 @@ namespace AlleLio.Base
 				string text = value.ToString();
 				if (this.i_RowColors.Length > colorIndex)
 				{
-					((SolidBrush)rowColor).Color = this.i_RowColors[colorIndex];
+					rowColor.Color = this.i_RowColors[colorIndex];
 				}
 			}
 			catch(Exception)
